@@ -59,10 +59,9 @@ public static class Scene
     public static AlphaRaycastFilter TapFilter()
     {
         var texture = new Texture2D(4, 2);
-        for (int x = 0; x < 2; x++)
+        for (int i = 0; i < 4; i++)
         {
-            texture.SetPixel(x, 0, new Color(1, 1, 1, 1));
-            texture.SetPixel(x, 1, new Color(1, 1, 1, 1));
+            texture.SetPixel(i % 2, i / 2, new Color(1, 1, 1, 1));
         }
         var image = Ui("Image", null, new Vector2(400, 300), new Vector2(100, 50)).gameObject;
         image.AddComponent<Image>().sprite = new Sprite { texture = texture };
@@ -76,8 +75,8 @@ public static class Scene
         new GameObject("GameController").AddComponent<GameController>();
         var map = new GameObject("Map").AddComponent<MapController>();
         map.Layout = layout ?? map.Layout;
-        map.Tiles.Add(new TileInfor { Name = TileNames.Ground, Img = new Sprite { texture = new Texture2D(1, 1) } });
-        map.Tiles.Add(new TileInfor { Name = TileNames.Wall, Img = new Sprite { texture = new Texture2D(1, 1) } });
+        map.Tiles.Add(new TileInfor { Name = TileNames.Ground, Img = new Sprite() });
+        map.Tiles.Add(new TileInfor { Name = TileNames.Wall, Img = new Sprite() });
         map.gameObject.SendMessage("Start");
         GameController.Instance.Player = new GameObject("Player").AddComponent<PlayerScript>();
         MovePlayer(1, 5);
@@ -105,7 +104,7 @@ public static class Scene
 
 public static class Program
 {
-    static string Cells(IEnumerable<BlockScript> blocks) => string.Join(" ", blocks.Select(b => $"({b.Row},{b.Coll})"));
+    static string State(JoytickControl control) => $"base {control.Joytick.anchoredPosition} thumb {control.Thumb.anchoredPosition} Delta {control.Delta}";
 
     public static void Main()
     {
@@ -119,26 +118,25 @@ public static class Program
             control.OnMove.AddListener(() => events.Add("move"));
             control.OnEndMove.AddListener(() => events.Add("end"));
             Scene.Touch(control, new Vector2(300, 150), control.OnPointerDown);
-            Console.WriteLine($"  {control.JoytickMode}: pressed, base {control.Joytick.anchoredPosition} thumb {control.Thumb.anchoredPosition} Delta {control.Delta}");
+            Console.WriteLine($"  {control.JoytickMode} pressed: {State(control)}");
             for (int frame = 0; frame < 30; frame++)
             {
                 Scene.Touch(control, new Vector2(380, 150), control.OnDrag);
             }
-            Console.WriteLine($"  {control.JoytickMode}: dragged, base {control.Joytick.anchoredPosition} thumb {control.Thumb.anchoredPosition} Delta {control.Delta}");
+            Console.WriteLine($"  {control.JoytickMode} dragged: {State(control)}");
             Scene.Touch(control, new Vector2(380, 150), control.OnPointerUp);
-            Console.WriteLine($"  {control.JoytickMode}: released, events {string.Join(" ", events.Distinct().Select(e => $"{e} x{events.Count(x => x == e)}"))}");
+            Console.WriteLine("  events: " + string.Join(" ", events.Distinct().Select(e => $"{e} x{events.Count(e.Equals)}")));
         }
         var keyboard = Scene.Joystick();
         Input.keys.Add(KeyCode.LeftArrow);
         Scene.Frame(keyboard.gameObject);
-        Console.WriteLine($"Left arrow, no touch: thumb {keyboard.Thumb.anchoredPosition} Delta {keyboard.Delta}");
+        Console.WriteLine($"Left arrow, no touch: {State(keyboard)}");
 
         var filter = Scene.TapFilter();
-        Console.WriteLine($"Tap on the opaque half: {(filter.IsRaycastLocationValid(new Vector2(375, 300), null) ? "accepted" : "ignored")}");
-        Console.WriteLine($"Tap on the clear half: {(filter.IsRaycastLocationValid(new Vector2(425, 300), null) ? "accepted" : "ignored")}");
+        Console.WriteLine($"Tap on the opaque half accepted: {filter.IsRaycastLocationValid(new Vector2(375, 300), null)}");
+        Console.WriteLine($"Tap on the clear half accepted: {filter.IsRaycastLocationValid(new Vector2(425, 300), null)}");
 
         var monster = Scene.Chase();
-        Console.WriteLine("Map (monster M at (1,1), player P at (1,5)):\n  " + string.Join("\n  ", MapController.Instance.Layout));
         Follow(monster, false);
         Scene.MovePlayer(3, 3);
         Follow(monster, true);
@@ -149,7 +147,7 @@ public static class Program
     static void Follow(AStarMonster monster, bool drawGizmos)
     {
         var player = GameController.Instance.Player;
-        Console.WriteLine($"Monster chases the player at ({player.Row},{player.Coll})");
+        Console.WriteLine($"Monster at ({monster.Row},{monster.Coll}) chases the player at ({player.Row},{player.Coll})");
         List<BlockScript> path = null;
         var reached = "";
         for (int frame = 1; frame < 3000 && !Scene.Caught(monster); frame++)
@@ -158,19 +156,19 @@ public static class Program
             if (monster.Paths != path && monster.Paths.Count > 1)
             {
                 path = monster.Paths;
-                Console.WriteLine($"  frame {frame}: path {Cells(path)}");
+                Console.WriteLine($"  frame {frame}: path {string.Join(" ", path.Select(b => $"({b.Row},{b.Coll})"))}");
                 if (drawGizmos)
                 {
                     drawGizmos = false;
                     monster.gameObject.SendMessage("OnDrawGizmos");
-                    Console.WriteLine($"  gizmos: {Gizmos.drawn.Count} spheres at {string.Join(" ", Gizmos.drawn.Select(s => s.center))}, radius {Gizmos.drawn[0].radius}, alpha {Gizmos.drawn[0].color.a}");
+                    Console.WriteLine($"  gizmos: {Gizmos.drawn.Count} spheres of radius 0.1 at {string.Join(" ", Gizmos.drawn.Select(s => s.center))}");
                 }
             }
             var position = monster.transform.position;
-            var cell = new Vector2(Mathf.RoundToInt(position.x), Mathf.RoundToInt(position.y));
-            if (Vector2.Distance(position, cell) < 0.01f && $"({-cell.y},{cell.x})" != reached)
+            var cell = $"({Mathf.RoundToInt(-position.y)},{Mathf.RoundToInt(position.x)})";
+            if (Vector2.Distance(position, new Vector2(Mathf.RoundToInt(position.x), Mathf.RoundToInt(position.y))) < 0.01f && cell != reached)
             {
-                reached = $"({-cell.y},{cell.x})";
+                reached = cell;
                 Console.WriteLine($"  frame {frame}: reached {reached}");
             }
         }
