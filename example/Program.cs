@@ -83,9 +83,9 @@ public static class Scene
         var monster = new GameObject("Monster");
         monster.AddComponent<Animator>();
         monster.transform.position = new Vector3(1, -1);
-        monster.AddComponent<AStarMonster>();
+        var chaser = monster.AddComponent<AStarMonster>();
         monster.SendMessage("Start");
-        return monster.GetComponent<AStarMonster>();
+        return chaser;
     }
 
     public static void MovePlayer(int row, int coll)
@@ -165,8 +165,9 @@ public static class Program
                 }
             }
             var position = monster.transform.position;
-            var cell = $"({Mathf.RoundToInt(-position.y)},{Mathf.RoundToInt(position.x)})";
-            if (Vector2.Distance(position, new Vector2(Mathf.RoundToInt(position.x), Mathf.RoundToInt(position.y))) < 0.01f && cell != reached)
+            var nearest = new Vector2(Mathf.RoundToInt(position.x), Mathf.RoundToInt(position.y));
+            var cell = $"({-nearest.y},{nearest.x})";
+            if (Vector2.Distance(position, nearest) < 0.01f && cell != reached)
             {
                 reached = cell;
                 Console.WriteLine($"  frame {frame}: reached {reached}");
