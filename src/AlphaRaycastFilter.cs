@@ -10,7 +10,7 @@ public class AlphaRaycastFilter : MonoBehaviour, ICanvasRaycastFilter {
     private Image image;
     
     private void Awake() {
-        rectTransform = (this.transform as RectTransform);
+        rectTransform = this.transform as RectTransform;
         image = this.GetComponent<Image>();
     }
 

@@ -205,7 +205,7 @@ public class JoytickControl : MonoBehaviour, IPointerUpHandler, IPointerDownHand
         // _tempPosition keeps its last value.
         if (Input.touchCount > 0)
         {
-            for (int i = 0, num = Input.touchCount; i < num; i++)
+            for (int i = 0; i < Input.touchCount; i++)
             {
                 if (CheckPoint(Input.GetTouch(i).position))
                 {
